@@ -32,8 +32,7 @@ namespace BabeEx
         /// </summary>
         public static void Log(string tag, byte[] str)
         {
-            // hh is the 12-hour field, so 13:05:09 prints as 01:05:09.
-            string msg = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss");
+            string msg = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             Console.Write(msg);
             Console.Write(" ");
             Console.WriteLine(EncodingTranslate.UTF8ToUnicode(str));

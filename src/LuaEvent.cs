@@ -46,9 +46,9 @@ namespace BabeEx
             }
             catch(Exception ex)
             {
-                // Exceptions from Invoke arrive wrapped in TargetInvocationException, so
-                // ex.Message is the wrapper's text.
-                MessageBox.Show(string.Format("回调函数{0}出错：{1}", funcName, ex.Message));
+                // Exceptions from Invoke arrive wrapped in TargetInvocationException, so the
+                // native's own error is the inner exception's message.
+                MessageBox.Show(string.Format("回调函数{0}出错：{1}", funcName, (ex.InnerException ?? ex).Message));
             }
         }
 
@@ -64,6 +64,12 @@ namespace BabeEx
         public static void HttpDownloadImage()
         {
             AppHttpDownloadImage download = new AppHttpDownloadImage();
+            download.Execute();
+        }
+
+        public static void HttpDownloadFile()
+        {
+            AppHttpDownloadFile download = new AppHttpDownloadFile();
             download.Execute();
         }
 
