@@ -1,6 +1,10 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using BabeEx;
 using Xunit;
@@ -23,6 +27,19 @@ namespace BabeEx.Tests
             Babe.Lua.DoFile(path);
         }
 
+        /// <summary>
+        /// Pumps the window's messages until done holds, for ten seconds at most.
+        /// </summary>
+        internal static void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 1000 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.True(done());
+        }
+
         [Fact]
         public void ScriptCreatesDirectoryThroughNative()
         {
@@ -33,6 +50,49 @@ namespace BabeEx.Tests
 
             Assert.True(Directory.Exists(dir));
             Assert.Equal(0, Babe.Dict.dict_get_int("dirGroup", "dirRet", 7));
+        }
+    }
+
+    /// <summary>
+    /// Answers on 127.0.0.1 with the body given, or 404 for /missing, and keeps the last other request.
+    /// </summary>
+    sealed class Server : IDisposable
+    {
+        readonly HttpListener listener = new HttpListener();
+        public readonly string Url;
+        public string RequestBody;
+        public string RequestHeader;
+
+        public Server(string body)
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            Url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            listener.Prefixes.Add(Url);
+            listener.Start();
+            Task.Run(() =>
+            {
+                while (true)
+                {
+                    HttpListenerContext context = listener.GetContext();
+                    byte[] data = Encoding.UTF8.GetBytes(body);
+                    context.Response.StatusCode = 404;
+                    if (context.Request.Url.AbsolutePath != "/missing")
+                    {
+                        RequestBody = new StreamReader(context.Request.InputStream).ReadToEnd();
+                        RequestHeader = context.Request.Headers["X-Test"];
+                        context.Response.StatusCode = 200;
+                    }
+                    context.Response.OutputStream.Write(data, 0, data.Length);
+                    context.Response.Close();
+                }
+            });
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
         }
     }
 }
