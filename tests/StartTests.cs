@@ -6,7 +6,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using BabeEx;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]

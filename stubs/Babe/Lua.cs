@@ -21,12 +21,7 @@ namespace Babe
         /// <summary>
         /// Calls the script's global function of that name, where the script defines one.
         /// </summary>
-        public static void CallLua(string name)
-        {
-            CallLua(name, new DynValue[0]);
-        }
-
-        internal static void CallLua(string name, params DynValue[] args)
+        public static void CallLua(string name, params DynValue[] args)
         {
             DynValue func = script.Globals.Get(name);
             if (func.Type == DataType.Function)
