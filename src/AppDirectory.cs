@@ -55,6 +55,11 @@ namespace BabeEx
                 Engine.Log("ERROR", EncodingTranslate.UnicodeToUTF8(e.ToString()));
                 ret = -1;
             }
+            catch (IOException e)
+            {
+                Engine.Log("ERROR", EncodingTranslate.UnicodeToUTF8(e.ToString()));
+                ret = -1;
+            }
             
             Babe.Dict.dict_set_int(kDirGroup, kDirRet, ret);
         }

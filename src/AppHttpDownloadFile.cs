@@ -80,6 +80,13 @@ namespace BabeEx
                 };
                 webClient.DownloadFileAsync(new Uri(urlStr), filePath);
             }
+            catch (System.UriFormatException ex)
+            {
+                Engine.Log("ERROR", EncodingTranslate.UnicodeToUTF8(ex.ToString()));
+                error = kResultError;
+                ret = "";
+                ProcessResponse();
+            }
             catch (System.ArgumentNullException ex)
             {
                 Engine.Log("ERROR", EncodingTranslate.UnicodeToUTF8(ex.ToString()));

@@ -82,6 +82,13 @@ namespace BabeEx
                 
                 webClient.DownloadDataAsync(new Uri(urlStr));
             }
+            catch (System.UriFormatException ex)
+            {
+                Engine.Log("ERROR", EncodingTranslate.UnicodeToUTF8(ex.ToString()));
+                error = kResultError;
+                ret = "";
+                ProcessResponse();
+            }
             catch (System.ArgumentNullException ex)
             {
                 Engine.Log("ERROR", EncodingTranslate.UnicodeToUTF8(ex.ToString()));

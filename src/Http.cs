@@ -144,8 +144,8 @@ namespace BabeEx
                         myStreamReader.Close();
                         myResponseStream.Close();
                     }
-                    response.Close();
                     code = (int)response.StatusCode;
+                    response.Close();
 
                 }
                 catch(Exception)

@@ -33,6 +33,7 @@ namespace BabeEx
             this.txtContent.Size = new System.Drawing.Size(401, 107);
             this.txtContent.TabIndex = 1;
             this.txtContent.KeyUp += new System.Windows.Forms.KeyEventHandler(this.TxtKeyUp);
+            this.txtContent.KeyDown += new System.Windows.Forms.KeyEventHandler(this.TxtKeyDown);
             // 
             // btnOK
             // 

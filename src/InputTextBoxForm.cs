@@ -205,6 +205,17 @@ namespace BabeEx
             }
         }
 
+        /// <summary>
+        /// Return submits on key up, so its key press must not add a new line to the text first.
+        /// </summary>
+        private void TxtKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Return)
+            {
+                e.SuppressKeyPress = true;
+            }
+        }
+
         
     }
 }

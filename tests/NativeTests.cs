@@ -46,9 +46,14 @@ namespace BabeEx.Tests
                     "call_native('HttpDownAddReadFile')\n" +
                     "dict_set_int('request_execute', 'id', 12)\n" +
                     "dict_set_string('request_12', 'url', '" + server.Url + "missing')\n" +
-                    "call_native('HttpDownAddReadFile')\n");
+                    "call_native('HttpDownAddReadFile')\n" +
+                    "dict_set_string('request_13', 'url', 'not a url')\n");
+                Babe.Dict.dict_set_int("request_execute", "id", 13);
+                LuaEvent.HttpDownAddReadFile();
 
                 WaitFor(() => Babe.Dict.dict_get_int("t", "read11", 0) == 1 && Babe.Dict.dict_get_int("t", "read12", 0) == 1);
+                Assert.Equal(1, Babe.Dict.dict_get_int("t", "read13", 0));
+                Assert.Equal(-1, Babe.Dict.dict_get_int("request_13", "error", 0));
                 Assert.Equal(1, Babe.Dict.dict_get_int("request_11", "error", 0));
                 Assert.Equal("héllo", EncodingTranslate.UTF8ToUnicode(Babe.Dict.dict_get_string("request_11", "ret")));
                 Assert.Equal(-1, Babe.Dict.dict_get_int("request_12", "error", 0));
@@ -68,22 +73,33 @@ namespace BabeEx.Tests
                     "dict_set_int('request_execute', 'id', " + id + ")\n" +
                     "dict_set_string('request_" + id + "', 'url', '" + server.Url + "')\n" +
                     "dict_set_string('request_" + id + "', 'filePath', [[" + filePath + "]])\n" +
-                    "call_native('" + native + "')\n");
+                    "call_native('" + native + "')\n" +
+                    "dict_set_string('request_" + (id + 100) + "', 'url', 'not a url')\n");
+                Babe.Dict.dict_set_int("request_execute", "id", id + 100);
+                typeof(LuaEvent).GetMethod(native).Invoke(null, null);
 
                 WaitFor(() => Babe.Dict.dict_get_int("t", "down" + id, 0) == 1);
                 Assert.Equal(1, Babe.Dict.dict_get_int("request_" + id, "error", 0));
                 Assert.Equal("bytes", File.ReadAllText(filePath));
+                Assert.Equal(1, Babe.Dict.dict_get_int("t", "down" + (id + 100), 0));
+                Assert.Equal(-1, Babe.Dict.dict_get_int("request_" + (id + 100), "error", 0));
             }
         }
 
         [Fact]
-        public void CreateDirectoryWithEmptyPathGivesMinusOne()
+        public void CreateDirectoryThatFailsGivesMinusOne()
         {
             RunScript("dict_set_string('dirGroup', 'dirPath', '')\n" +
                 "dict_set_int('dirGroup', 'dirRet', 7)\n" +
                 "call_native('CreateDirectory')\n");
 
             Assert.Equal(-1, Babe.Dict.dict_get_int("dirGroup", "dirRet", 7));
+
+            // A file already stands at the path.
+            Babe.Dict.dict_set_string("dirGroup", "dirPath", EncodingTranslate.UnicodeToUTF8(Path.GetTempFileName()));
+            Babe.Dict.dict_set_int("dirGroup", "dirRet", 0);
+            LuaEvent.CreateDirectory();
+            Assert.Equal(-1, Babe.Dict.dict_get_int("dirGroup", "dirRet", 0));
         }
 
         [Fact]

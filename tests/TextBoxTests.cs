@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 using static BabeEx.Tests.StartTests;
@@ -32,6 +34,16 @@ namespace BabeEx.Tests
             ((Button)form.CancelButton).PerformClick();
             Assert.Equal("second", EncodingTranslate.UTF8ToUnicode(Babe.Dict.dict_get_string("t", "boxText")));
             Assert.Equal(0, Babe.Dict.dict_get_int("t", "boxRet", -1));
+
+            Babe.Lua.CallLua("showAgain");
+            foreach (int message in new[] { 0x100, 0x102, 0x101 })
+            {
+                // WM_KEYDOWN, WM_CHAR and WM_KEYUP of Return, as the window receives them.
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(content, new object[] { Message.Create(content.Handle, message, (IntPtr)Keys.Return, IntPtr.Zero) });
+            }
+            Assert.Equal("second", EncodingTranslate.UTF8ToUnicode(Babe.Dict.dict_get_string("t", "boxText")));
+            Assert.Equal(1, Babe.Dict.dict_get_int("t", "boxRet", -1));
         }
     }
 }
