@@ -10,7 +10,7 @@ namespace BabeEx
     {
         const string kRequestExecute = "request_execute";
         const string kResponse = "response";
-        const string KEventPrefix = "event_downAddReadFile_response";
+        const string kResponseEvent = "event_downAddReadFile_response";
         const string kId = "id";
         const string kUrl = "url";
         const string kFilePath = "filePath";
@@ -122,7 +122,7 @@ namespace BabeEx
             Babe.Dict.dict_set_string(strDictName, kRet, EncodingTranslate.UnicodeToUTF8(ret));
 
             // Call Lua!
-            Babe.Lua.CallLua(KEventPrefix);
+            Babe.Lua.CallLua(kResponseEvent);
         }
 
         string ret = "";

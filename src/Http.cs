@@ -22,8 +22,8 @@ namespace BabeEx
 
         public const string kHttpRequestExecute = "http_request_execute";
         public const string kHttpResponse = "http_response";
-        public const string KEventPrefix = "event_http_response";
-        public const string KEventPrefix_ = "event_http_response_";
+        public const string kResponseEvent = "event_http_response";
+        public const string kResponseEventPrefix = "event_http_response_";
         public const string kId = "id";
         public const string kStep = "step";
         public const string kUrl = "url";
@@ -180,11 +180,11 @@ namespace BabeEx
             // "event_http_response_login".
             if (evt == null || evt.Length == 0)
             {
-                strKeyEvent = KEventPrefix;
+                strKeyEvent = kResponseEvent;
             }
             else
             {
-                strKeyEvent = KEventPrefix_ + evt;
+                strKeyEvent = kResponseEventPrefix + evt;
             }
 
             Babe.Lua.CallLua(strKeyEvent);
