@@ -17,7 +17,7 @@ namespace BabeEx
         /// </summary>
         public const int HTTP_REQUEST_NONE = 0;
         public const int HTTP_REQUEST_CREATE = 1;
-        public const int HTTP_REQUEST_RUNING = 2;
+        public const int HTTP_REQUEST_RUNNING = 2;
         public const int HTTP_REQUEST_FINISH = 3;
 
         public const string kHttpRequestExecute = "http_request_execute";

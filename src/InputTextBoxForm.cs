@@ -46,7 +46,7 @@ namespace BabeEx
         /// 70 extra pixels of height.
         /// </summary>
         private static Size SingleLineSize = new Size(480, 148);
-        private static Size MulitLineSize = new Size(480, 218);
+        private static Size MultiLineSize = new Size(480, 218);
 
         public InputTextBoxForm(string strText, 
             string strTitle, 
@@ -137,7 +137,7 @@ namespace BabeEx
             {
                 case kEditBoxInputModeAny:
                     this.txtContent.Multiline = true;
-                    this.Size = MulitLineSize;
+                    this.Size = MultiLineSize;
                     // Without an AcceptButton, Return still submits through TxtKeyUp.
                     this.AcceptButton = null;
                     break;
@@ -166,7 +166,7 @@ namespace BabeEx
         /// <summary>
         /// The setter ignores null, so the box never holds null.
         /// </summary>
-        public string Infomation
+        public string Information
         {
             get
             {
@@ -184,13 +184,13 @@ namespace BabeEx
         /// </summary>
         private void btnOK_Click(object sender, EventArgs e)
         {
-            Babe.Engine.OnTextBoxClosed(EncodingTranslate.UnicodeToUTF8(Infomation), 1);
+            Babe.Engine.OnTextBoxClosed(EncodingTranslate.UnicodeToUTF8(Information), 1);
             this.Hide();
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            Babe.Engine.OnTextBoxClosed(EncodingTranslate.UnicodeToUTF8(Infomation), 0);
+            Babe.Engine.OnTextBoxClosed(EncodingTranslate.UnicodeToUTF8(Information), 0);
             this.Hide();
         }
 
