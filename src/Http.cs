@@ -49,7 +49,7 @@ namespace BabeEx
         /// Starts at 201. It keeps that value when an exception comes before a response is read, so
         /// Lua must check error first.
         /// </summary>
-        public int code = ((int)HttpStatusCode.Created);
+        public int code = (int)HttpStatusCode.Created;
         public string ret = "";
 
         static string GetDictName(int id)
@@ -89,7 +89,7 @@ namespace BabeEx
             {
                 try
                 {
-                    HttpWebRequest request = (HttpWebRequest)HttpWebRequest.CreateHttp(url);
+                    HttpWebRequest request = HttpWebRequest.CreateHttp(url);
                     request.Method = "POST";
                     request.UserAgent = "Mozilla/5.0 (iPhone; U; CPU like Mac OS X; en) AppleWebKit/420+ (KHTML, like Gecko) Version/3.0 Mobile/1C28 Safari/419.3";
                     // Headers.Add here takes a single "Name:value" string.
@@ -106,8 +106,7 @@ namespace BabeEx
                     {
                         for (int i = 0; i < iHeader; i++)
                         {
-                            string str = kHeader + i;
-                            string httpHeader = EncodingTranslate.UTF8ToUnicode(Babe.Dict.dict_get_string(strDictName, str));
+                            string httpHeader = EncodingTranslate.UTF8ToUnicode(Babe.Dict.dict_get_string(strDictName, kHeader + i));
                             if (httpHeader != null && httpHeader.Length > 0)
                             {
                                 request.Headers.Add(httpHeader);

@@ -27,8 +27,7 @@ namespace BabeEx
         {
             // Forces the instance into existence before Lua can call in.
             LuaEvent ins = Instance;
-            Babe.CallNativeDelegate calldelegate = new Babe.CallNativeDelegate(CallFunc);
-            Babe.Lua.SetCallNativeDelegate(calldelegate);
+            Babe.Lua.SetCallNativeDelegate(new Babe.CallNativeDelegate(CallFunc));
         }
 
         static void CallFunc(string funcName)

@@ -9,8 +9,7 @@ namespace BabeEx
 
         public static void Init()
         {
-            Babe.TextBoxDelegate textboxdelegate = new Babe.TextBoxDelegate(Show);
-            Babe.Engine.SetTextBoxDelegate(textboxdelegate);
+            Babe.Engine.SetTextBoxDelegate(new Babe.TextBoxDelegate(Show));
         }
 
         public static void Show(bool bShow, byte[] strText, string strTitle, int iInputMode, int iInputFlag, int iReturnType, int iMaxLen)
